@@ -2,7 +2,7 @@
  * Holds one fixed-layout key record of an archive and moves it to and from binary streams. Load
  * and Save handle the same fields in the same order: the resource reference, a 32-bit identifier,
  * a 16-bit type and two padding bytes. A record that is loaded and saved therefore writes back the
- * same field sequence. The bOld16Size flag is passed through unchanged to OEIResRef.
+ * same field sequence. The bOld16Size flag is passed through unchanged to TORMERENResRef.
  */
 using System.IO;
 
@@ -14,7 +14,7 @@ namespace DaltaVex.IO.ERF.File
 	internal class ERFKeyInfo
 	{
 		/// <summary>	The resource reference. </summary>
-		OEIResRef m_cResRef = new OEIResRef();
+		TORMERENResRef m_cResRef = new TORMERENResRef();
 
 		/// <summary>	Identifier for the resource. </summary>
 		uint m_iResourceID;
@@ -58,7 +58,7 @@ namespace DaltaVex.IO.ERF.File
 
 		/// <summary>	Gets or sets the ResRef. </summary>
 		/// <value>	The ResRef. </value>
-		public OEIResRef ResRef
+		public TORMERENResRef ResRef
 		{
 			get { return m_cResRef; }
 			set { m_cResRef = value; }
