@@ -2,6 +2,7 @@
  * Helpers shared by the file formats: text moves to and from bytes one byte a character, in the
  * Windows-1252 code page the files use.
  */
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 
@@ -19,6 +20,17 @@ namespace DaltaVex.Utils
 		public static byte[] ConvertStringToBytes( string sValue )
 		{
 			return s_cCodePage.GetBytes( sValue );
+		}
+
+		/// <summary>
+		/// True while the code runs inside a forms designer.
+		/// </summary>
+		public static bool DesignMode
+		{
+			get
+			{
+				return LicenseManager.UsageMode == LicenseUsageMode.Designtime;
+			}
 		}
 
 		/// <summary>

@@ -96,7 +96,7 @@ namespace DaltaVex.IO.SSF
 			string sFileVersion = CommonUtils.ConvertByteToString( cVersion ).ToUpper();
 			// The version tag, compared without case, selects the 16-character resref layout for
 			// every entry.
-			bool bIs16CharResrefFormat = string.Compare( sFileVersion, "V1.1", true ) == 0;
+			bool bIs16CharResrefFormat = string.Compare( sFileVersion, "V1.0", true ) == 0;
 
 			// The offset table is read from byte 40 after the start.
 			cReader.BaseStream.Seek( lOffsetOfStart + 40, SeekOrigin.Begin );
