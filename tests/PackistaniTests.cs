@@ -78,7 +78,7 @@ namespace Tests
 				{
 					string sName = aNamesAndTexts[ 2 * i ];
 					byte[] aRef = new byte[ 16 ];
-					Encoding.ASCII.GetBytes( Path.GetFileNameWithoutExtension( sName ) ).CopyTo( aRef, 0 );
+					Encoding.ASCII.GetBytes( Path.ChangeExtension( sName, null ) ).CopyTo( aRef, 0 );
 					w.Write( aRef );
 					w.Write( (uint)i );
 					w.Write( Path.GetExtension( sName ) == ".txt" ? (ushort)10 : (ushort)2017 );
@@ -101,13 +101,16 @@ namespace Tests
 		[Fact]
 		public void ToExtractsEveryResourceWithItsNameAndBytes()
 		{
-			WriteV10Archive( PathOf( "x.hak" ), "readme.txt", "hello", "spells.2da", "2DA V2.0\n" );
+			WriteV10Archive( PathOf( "x.hak" ), "readme.txt", "hello", "spells.2da", "2DA V2.0\n", "../up.txt", "up" );
 
 			Assert.Equal( "", Run( PathOf( "x.hak" ), "TO", PathOf( "out" ) ) );
 
-			Assert.Equal( 2, Directory.GetFiles( PathOf( "out" ) ).Length );
+			Assert.Equal( 3, Directory.GetFiles( PathOf( "out" ) ).Length );
 			Assert.Equal( "hello", File.ReadAllText( PathOf( "out/readme.txt" ) ) );
 			Assert.Equal( "2DA V2.0\n", File.ReadAllText( PathOf( "out/spells.2da" ) ) );
+			// An entry named with folder parts stays inside the output folder.
+			Assert.Equal( "up", File.ReadAllText( PathOf( "out/up.txt" ) ) );
+			Assert.False( File.Exists( PathOf( "up.txt" ) ) );
 		}
 
 		[Fact]
@@ -152,16 +155,19 @@ namespace Tests
 			WriteV10Archive( PathOf( "x.hak" ), "readme.txt", "old", "spells.2da", "2DA V2.0\n" );
 			string sNew = WriteFile( "c.txt", "sea" );
 			string sReplaced = WriteFile( "readme.txt", "new text" );
+			// Its name ends with "readme.txt", yet it is another entry and replaces none.
+			string sLonger = WriteFile( "myreadme.txt", "mine" );
 
-			Run( PathOf( "x.hak" ), "FROM", sNew, sReplaced );
+			Run( PathOf( "x.hak" ), "FROM", sNew, sReplaced, sLonger );
 
 			ERFFile cFile = new ERFFile( PathOf( "x.hak" ), true );
 			Assert.Equal( "V1.0", cFile.FileHeader.FileVersion );
-			Assert.Equal( 3, cFile.Resources.Count );
+			Assert.Equal( 4, cFile.Resources.Count );
 			cFile.Dispose();
 			Run( PathOf( "x.hak" ), "TO", PathOf( "out" ) );
 			Assert.Equal( "new text", File.ReadAllText( PathOf( "out/readme.txt" ) ) );
 			Assert.Equal( "sea", File.ReadAllText( PathOf( "out/c.txt" ) ) );
+			Assert.Equal( "mine", File.ReadAllText( PathOf( "out/myreadme.txt" ) ) );
 			Assert.Equal( "2DA V2.0\n", File.ReadAllText( PathOf( "out/spells.2da" ) ) );
 		}
 	}

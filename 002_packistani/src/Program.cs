@@ -44,9 +44,10 @@ namespace packistani
                                 // extract every resource
                                 foreach (DaltaVex.IO.ERF.ERFResource item in hakFile.Resources)
                                 {
-                                    // Entries are written under their FullName, so an existing
-                                    // file with that name in the output folder is overwritten.
-                                    item.SaveData(args[2] + "\\" + item.FullName);
+                                    // Entries are written under the file name part of their
+                                    // FullName, so a name holding folder parts still lands in the
+                                    // output folder; an existing file with that name is overwritten.
+                                    item.SaveData(args[2] + "\\" + Path.GetFileName(item.FullName));
                                 }
 
                                 hakFile.Dispose();
@@ -203,7 +204,7 @@ namespace packistani
         }
 
         /// <summary>
-        /// Removes every entry of erf whose name ends the given path, compared case-insensitively.
+        /// Removes every entry of erf named as the file of the given path, compared case-insensitively.
         /// </summary>
         private static void RemoveFromERF(string filename, DaltaVex.IO.ERF.ERFFile erf)
         {
@@ -211,10 +212,9 @@ namespace packistani
 
             foreach (DaltaVex.IO.ERF.ERFResource item in erf.Resources)
             {
-                // Match is by suffix, case-insensitive: "C:\\mods\\a.tga" replaces an entry named
-                // "a.tga", but so would an entry named "ga". Passing the full path is what lets a
-                // folder path match a bare entry name.
-                if (filename.ToLower().EndsWith(item.FullName.ToLower()))
+                // Match is by file name, case-insensitive: "C:\\mods\\a.tga" replaces an entry named
+                // "a.tga", but not one named "ga".
+                if (Path.GetFileName(filename).ToLower() == item.FullName.ToLower())
                 {
                     toDel.Add(item);
                 }
