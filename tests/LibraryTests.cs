@@ -16,7 +16,7 @@ namespace Tests
 		public void SoundSetSavedToAFileLoadsAndSavesBackTheSame()
 		{
 			ERFFile cSounds = new ERFFile();
-			IResourceEntry cSound = cSounds.CreateResource( "a_sound_name_longer_than_16", BWResourceTypes.GetResourceType( "ssl" ) );
+			IResourceEntry cSound = cSounds.CreateResource( "a_sound_name_longer_than_16", BWResourceTypes.GetResourceType( "wav" ) );
 			ResourceManager.Instance.Repositories.Add( cSounds );
 			try
 			{
@@ -82,6 +82,13 @@ namespace Tests
 			cFile.Resources.Remove( cEntry );
 			Assert.Null( cFile.FindResource( new TORMERENResRef( "door" ), 4000 ) );
 			Assert.Empty( cFile.FindResourcesByType( 4000 ) );
+
+			// Entries equal by name and type hash alike.
+			ERFResource cA = new ERFResource(), cB = new ERFResource();
+			cA.DiskFilename = "a/door.mdb";
+			cB.DiskFilename = "b/door.mdb";
+			Assert.Equal( cA, cB );
+			Assert.Equal( cA.GetHashCode(), cB.GetHashCode() );
 		}
 
 		[Fact]

@@ -29,10 +29,10 @@ namespace DaltaVex.Actions
 			m_iHistorySize = iHistorySize;
 		}
 
-		/// <summary>	Empties the history. </summary>
+		/// <summary>	Disposes all actions and empties the history. </summary>
 		public void Dispose()
 		{
-			m_cActions.Clear();
+			Clear();
 		}
 
 		/// <summary>	Adds an action to the history, dropping any actions that could be redone. </summary>

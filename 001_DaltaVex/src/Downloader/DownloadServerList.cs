@@ -122,8 +122,9 @@ namespace DaltaVex.Downloader
 		[XmlAttribute("defaultServer")]
 		public string DefaultServerId
 		{
-			// The id is always returned lowercased. The stored value is kept as set.
-			get { return m_sDefaultServerId.ToLower(); }
+			// The id is always returned lowercased, or null while none is set. The stored value is
+			// kept as set.
+			get { return m_sDefaultServerId == null ? null : m_sDefaultServerId.ToLower(); }
 			set { m_sDefaultServerId = value; }
 		}
 

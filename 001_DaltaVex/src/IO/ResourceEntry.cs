@@ -186,7 +186,8 @@ namespace DaltaVex.IO
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			// Built from the name and type that Equals compares, so equal entries hash alike.
+			return ResRef.GetHashCode() ^ ResourceType.GetHashCode();
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace DaltaVex.IO
 		public IResourceEntry FindResource( TORMERENResRef cResRef, ushort usResourceType )
 		{
 			// Returns null when no name with this hash code has been indexed; otherwise returns
-			// the first entry in that list whose type matches.
+			// the first entry in that list whose name and type match.
 			if ( !m_cResourcesByHash.Contains( cResRef.Value.GetHashCode() ) )
 			{
 				return null;
@@ -86,7 +86,7 @@ namespace DaltaVex.IO
 
 			foreach ( IResourceEntry entry in list )
 			{
-				if ( entry.ResourceType == usResourceType )
+				if ( entry.ResourceType == usResourceType && entry.ResRef.Equals( cResRef ) )
 				{
 					return entry;
 				}

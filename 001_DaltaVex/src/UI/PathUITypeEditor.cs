@@ -41,16 +41,18 @@ namespace DaltaVex.UI
 				return base.EditValue(context, provider, value);
 			
 			//Build the dialog off of the current selection.
-			FolderBrowserDialog cFolderBrowser = new FolderBrowserDialog();
-			// The browser opens at the current path; on cancel the original object is returned
-			// untouched.
-			cFolderBrowser.SelectedPath = sSelection;
-
-			// Dispaly the folder browser.
-			if (cFolderBrowser.ShowDialog() == DialogResult.OK)
+			using (FolderBrowserDialog cFolderBrowser = new FolderBrowserDialog())
 			{
-				// User seleted OK - use the selected path.
-				return cFolderBrowser.SelectedPath;
+				// The browser opens at the current path; on cancel the original object is returned
+				// untouched.
+				cFolderBrowser.SelectedPath = sSelection;
+
+				// Dispaly the folder browser.
+				if (cFolderBrowser.ShowDialog() == DialogResult.OK)
+				{
+					// User seleted OK - use the selected path.
+					return cFolderBrowser.SelectedPath;
+				}
 			}
 
 			// The user canceled, just return the current value.

@@ -87,6 +87,11 @@ namespace DaltaVex.UI
 				{
 					components.Dispose();
 				}
+				m_cModificationMessageSetEvent.Close();
+				m_cModificationMessageCompleteEvent.Close();
+				m_cModificationSubMessageSetEvent.Close();
+				m_cModificationSubMessageCompleteEvent.Close();
+				m_cSetMessageEvent.Close();
 			}
 			
 			base.Dispose(disposing);
@@ -203,8 +208,8 @@ namespace DaltaVex.UI
 			
 			m_bModificationFinished = true;
 			// Invoke blocks the worker until CloseAndDestroy has run on the UI thread; the call
-			// goes through the static instance.
-			m_cCreatedDialog.Invoke(new MethodInvoker(CloseAndDestroy));
+			// goes through this dialog, which the static slot may no longer hold.
+			this.Invoke(new MethodInvoker(CloseAndDestroy));
 		}
 
 		/// <summary>	Event handler. Called by Application for idle events. </summary>
@@ -218,9 +223,9 @@ namespace DaltaVex.UI
 				// set the message state text
 				this.lblCurrentlyLoading.Text = m_sModificationMessage;
 				
-				// Reset followed by Set leaves the complete event signaled, which releases a
+				// The set event is taken back and the complete event signaled, which releases a
 				// setter waiting in Message.
-				this.m_cModificationMessageCompleteEvent.Reset();
+				this.m_cModificationMessageSetEvent.Reset();
 				this.m_cModificationMessageCompleteEvent.Set();
 			}
 			
@@ -229,7 +234,7 @@ namespace DaltaVex.UI
 				// set the message state text
 				this.lblSubMessage.Text = m_sModificationSubMessage;
 				
-				this.m_cModificationSubMessageCompleteEvent.Reset();
+				this.m_cModificationSubMessageSetEvent.Reset();
 				this.m_cModificationSubMessageCompleteEvent.Set();
 			}
 
@@ -254,15 +259,16 @@ namespace DaltaVex.UI
 		{
 			get { return this.lblCurrentlyLoading.Text; }
 			// Before the form loads, the label is written directly on the calling thread. After
-			// load, the text is handed to OnIdle and the caller waits on the complete event. After
-			// load this setter must be called from a thread other than the UI thread, because a
-			// UI-thread caller would wait on an event that only its own idle handler sets.
+			// load, the text is handed to OnIdle and the caller waits on the complete event, reset
+			// first so that each call waits for its own update. After load this setter must be
+			// called from a thread other than the UI thread, because a UI-thread caller would wait
+			// on an event that only its own idle handler sets.
 			set 
 			{ 
 				m_sModificationMessage = value;
 				if (m_bLoaded)
 				{
-					m_cModificationMessageSetEvent.Reset();
+					m_cModificationMessageCompleteEvent.Reset();
 					m_cModificationMessageSetEvent.Set();
 					m_cModificationMessageCompleteEvent.WaitOne();
 				}
@@ -282,7 +288,7 @@ namespace DaltaVex.UI
 				m_sModificationSubMessage = value;
 				if (m_bLoaded)
 				{
-					m_cModificationSubMessageSetEvent.Reset();
+					m_cModificationSubMessageCompleteEvent.Reset();
 					m_cModificationSubMessageSetEvent.Set();
 					m_cModificationSubMessageCompleteEvent.WaitOne();
 				}

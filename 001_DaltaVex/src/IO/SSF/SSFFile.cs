@@ -1,7 +1,7 @@
 /*
  * Reads and writes a sound-set file: a header, a table of per-entry offsets, and for each entry a
  * resource name and a string reference. Open clears Entries and rebuilds them from the stream,
- * resolving each name through the ResourceManager singleton as an "ssl" resource. Save writes
+ * resolving each name through the ResourceManager singleton as a "wav" resource. Save writes
  * version "V1.1", with the records packed directly after the offset table. Only the path overloads
  * record Filename.
  */
@@ -126,7 +126,7 @@ namespace DaltaVex.IO.SSF
 				uint iStrRefIndex = cReader.ReadUInt32();
 
 				SSFEntry cNewEntry = new SSFEntry();
-				cNewEntry.Resource = ResourceManager.Instance.GetEntry( cResRef, BWResourceTypes.GetResourceType("ssl") );
+				cNewEntry.Resource = ResourceManager.Instance.GetEntry( cResRef, BWResourceTypes.GetResourceType("wav") );
 				cNewEntry.StringRef = iStrRefIndex;
 
 				Entries.Add(cNewEntry);
