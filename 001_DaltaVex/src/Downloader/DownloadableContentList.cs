@@ -40,14 +40,14 @@ namespace DaltaVex.Downloader
         }
 
         /// <summary>
-        /// For a name already present, the map entry is overwritten, so lookups by name return the
-        /// resource added last.
+        /// For a name already present, the old resource leaves the list and the map entry is
+        /// overwritten, so lookups by name return the resource added last.
         /// </summary>
         public void AddResource(DownloadableResource res)
         {
             if (Map.ContainsKey(res.Name))
             {
-                Resc.Remove(res);
+                Resc.Remove(Map[res.Name]);
             }
             Resc.Add(res);
             Map[res.Name] = res;

@@ -78,6 +78,8 @@ namespace DaltaVex.Effects
 		/// </summary>
 		public override void Activate(NetDisplayScene cScene, NetDisplayObject cFirstObject, NetDisplayObject cSecondObject, NWN2_Attach cFirstAttach, NWN2_Attach cSecondAttach)
 		{
+			// Removes any beam from an earlier activation before a new one is built.
+			Deactivate();
 			// Without a usable definition resource the event returns early and creates no beam, so
 			// a later Deactivate has no beam to remove.
 			if (DefinitionFile == null || DefinitionFile is DaltaVex.IO.MissingResourceEntry)
@@ -85,10 +87,16 @@ namespace DaltaVex.Effects
 			Stream stream = DefinitionFile.GetStream(false);
 			m_cDisplayBeam = new NetDisplayBeam();
 			m_cDisplayBeam.ID = NetDisplayManager.Instance.NextObjectID;
-			m_cDisplayBeam.XmlUnserialize(stream);
-			// The resource is released only after the beam has read its definition from the
-			// stream.
-			DefinitionFile.Release();
+			try
+			{
+				m_cDisplayBeam.XmlUnserialize(stream);
+			}
+			finally
+			{
+				// The resource is released after the beam has read its definition from the
+				// stream, or failed to.
+				DefinitionFile.Release();
+			}
 
 			// Each shared collection is changed under a lock on its SyncRoot, so other code
 			// locking the same root never sees a half-finished update.

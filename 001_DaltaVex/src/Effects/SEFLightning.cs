@@ -40,6 +40,8 @@ namespace DaltaVex.Effects
 
 		public override void Activate(NetDisplayScene cScene, NetDisplayObject cFirstObject, NetDisplayObject cSecondObject, NWN2_Attach cFirstAttach, NWN2_Attach cSecondAttach)
 		{
+			// Removes any lightning from an earlier activation before a new one is built.
+			Deactivate();
 			// With no definition, or a missing-resource entry, nothing is created or registered.
 			if (DefinitionFile == null || DefinitionFile is MissingResourceEntry)
 			{
@@ -48,9 +50,15 @@ namespace DaltaVex.Effects
 			Stream stream = DefinitionFile.GetStream(false);
 			this.m_cLightning = new NetDisplayLightning();
 			this.m_cLightning.ID = NetDisplayManager.Instance.NextObjectID;
-			this.m_cLightning.XmlUnserialize(stream);
-			// The resource is released only after XmlUnserialize has read the whole stream.
-			DefinitionFile.Release();
+			try
+			{
+				this.m_cLightning.XmlUnserialize(stream);
+			}
+			finally
+			{
+				// The resource is released once XmlUnserialize has read the whole stream, or failed.
+				DefinitionFile.Release();
+			}
 			// Shared collections are changed only while their SyncRoot is held.
 			object objectsLock = cScene.Objects.SyncRoot;
 			Monitor.Enter(objectsLock);

@@ -71,8 +71,14 @@ namespace DaltaVex.Effects
 				// The effect takes a new ID from the manager before its definition is loaded and
 				// before it is added to any list.
 				m_cLineSystem.ID = DaltaVex.NetDisplay.NetDisplayManager.Instance.NextObjectID;
-				m_cLineSystem.XmlUnserialize(cDefinition);
-				DefinitionFile.Release();
+				try
+				{
+					m_cLineSystem.XmlUnserialize(cDefinition);
+				}
+				finally
+				{
+					DefinitionFile.Release();
+				}
 
 				lock (cScene.Objects.SyncRoot)
 				{

@@ -292,7 +292,15 @@ namespace DaltaVex.Effects
 			}
 
 			SEFGroup cGroup			= new SEFGroup();
-			cGroup.XmlUnserialize( this.SEFToPlayOnModel.GetStream(false) );
+			try
+			{
+				cGroup.XmlUnserialize( this.SEFToPlayOnModel.GetStream(false) );
+			}
+			finally
+			{
+				//	Release the SEF file, whether or not it could be read
+				this.SEFToPlayOnModel.Release();
+			}
 
 			if ( NetDisplayObjects.Count > 0 )
 				cGroup.FirstObject		= NetDisplayObjects[0];
@@ -302,9 +310,6 @@ namespace DaltaVex.Effects
 				this.Parent.m_cChildGroup	= cGroup;
 				this.Parent.Manager.GetGroups().Add( cGroup );
 			}
-
-			//	Release the SEF file
-			this.SEFToPlayOnModel.Release();
 		}
 		#endregion
 

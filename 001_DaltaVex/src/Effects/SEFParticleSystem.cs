@@ -84,10 +84,16 @@ namespace DaltaVex.Effects
         m_cNetDisplayParticleSystem = new NetDisplayParticleSystem();
         m_cNetDisplayParticleSystem.ID = NetDisplayManager.Instance.NextObjectID;
 
-        m_cNetDisplayParticleSystem.XmlUnserialize( cStream );
-        
-        // The resource is released only after its stream has been read into the display object.
-        DefinitionFile.Release();
+        try
+        {
+          m_cNetDisplayParticleSystem.XmlUnserialize( cStream );
+        }
+        finally
+        {
+          // The resource is released once its stream has been read into the display object, or
+          // failed to be.
+          DefinitionFile.Release();
+        }
 
         lock ( cScene.Objects.SyncRoot )      cScene.Objects.Add( m_cNetDisplayParticleSystem );
         lock ( NetDisplayManager.Instance.Objects.SyncRoot )      NetDisplayManager.Instance.Objects.Add( m_cNetDisplayParticleSystem );
@@ -117,13 +123,14 @@ namespace DaltaVex.Effects
       if ( m_cNetDisplayParticleSystem != null ) 
       {
         // Removal from the scene and manager is skipped when the object has no scene, but the
-        // reference is still dropped.
+        // position handler is unhooked and the reference is still dropped.
         if ( m_cNetDisplayParticleSystem.Scene != null )
         {
           lock ( m_cNetDisplayParticleSystem.Scene.Objects.SyncRoot ) m_cNetDisplayParticleSystem.Scene.Objects.Remove( (NetDisplayObject)m_cNetDisplayParticleSystem );
           lock ( NetDisplayManager.Instance.Objects.SyncRoot ) NetDisplayManager.Instance.Objects.Remove( (NetDisplayObject)m_cNetDisplayParticleSystem );
         }
 
+        if ( Parent != null ) Parent.PositionChanged -= new PositionChangedHandler( cPositionChangedHandler );
         m_cNetDisplayParticleSystem = null;
       }
 

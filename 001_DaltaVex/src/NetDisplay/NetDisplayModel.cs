@@ -149,10 +149,10 @@ namespace DaltaVex.NetDisplay
                                          AttachmentObjectMatrixTuple cItem)
         {
             // Removal calls AttachObject with null where the insert handler passes this model,
-            // along with the removed item's object and matrix.
+            // along with the removed item's object and matrix and the collection's attach type.
             NetDisplayManager.Instance.AttachObject(cItem.AttachmentObject,
                                                     null,
-                                                    (ManagedElectron.NWN2_Attach)iIndex,
+                                                    (ManagedElectron.NWN2_Attach)Array.IndexOf(aAttachments, cCollection),
                                                     cItem.AttachmentMatrix);
         }
 
@@ -183,6 +183,7 @@ namespace DaltaVex.NetDisplay
             // flag to choose which ModifySlot overload reapplies the slot, and the bone-name
             // overload sets it to false.
             cModels[iSlot].UsingAttachmentPoint = true;
+            cModels[iSlot].AttachmentPoint = eAttach;
 
             // Notify the NetDisplayManager to modify the part
             NetDisplayManager.Instance.AppearanceModel(this, iSlot, sFilename, sPartName, eType, eSlot, eAttach);

@@ -43,9 +43,9 @@ namespace DaltaVex.TORMERENMath
 		}
 
 		/// <summary>
-		/// On each axis it moves whichever face lies nearer the point to the point's coordinate.
-		/// Example: box (0,0,0)–(10,10,10) and point (12, −1, 15) set Right to 12, Bottom to −1 and
-		/// Back to 15.
+		/// On each axis where the point lies outside, it moves whichever face lies nearer the point
+		/// to the point's coordinate. Example: box (0,0,0)–(10,10,10) and point (12, −1, 15) set
+		/// Right to 12, Bottom to −1 and Back to 15; point (12, 5, 5) sets Right alone.
 		/// </summary>
 		public void ExpandToInclude( Vector3 cPoint )
 		{
@@ -59,20 +59,23 @@ namespace DaltaVex.TORMERENMath
 			float fDistanceToFront  = Math.Abs( cPoint.Z - Min.Z );
 			float fDistanceToBack   = Math.Abs( cPoint.Z - Max.Z );
 
-			if( fDistanceToLeft < fDistanceToRight )
-				Left = cPoint.X;
-			else
-				Right = cPoint.X;
+			if( cPoint.X < Min.X || cPoint.X > Max.X )
+				if( fDistanceToLeft < fDistanceToRight )
+					Left = cPoint.X;
+				else
+					Right = cPoint.X;
 
-			if( fDistanceToBottom < fDistanceToTop )
-				Bottom = cPoint.Y;
-			else
-				Top = cPoint.Y;
+			if( cPoint.Y < Min.Y || cPoint.Y > Max.Y )
+				if( fDistanceToBottom < fDistanceToTop )
+					Bottom = cPoint.Y;
+				else
+					Top = cPoint.Y;
 
-			if( fDistanceToFront < fDistanceToBack )
-				Front = cPoint.Z;
-			else
-				Back = cPoint.Z;
+			if( cPoint.Z < Min.Z || cPoint.Z > Max.Z )
+				if( fDistanceToFront < fDistanceToBack )
+					Front = cPoint.Z;
+				else
+					Back = cPoint.Z;
 		}
 
 		public bool Contains( BoundingBox3 cBox )
@@ -122,8 +125,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMin.X = value;
 				else
 				{
-					m_cMax.X = m_cMin.X;
-					m_cMin.X = value;
+					m_cMin.X = m_cMax.X;
+					m_cMax.X = value;
 				}
 			}
 		}
@@ -139,8 +142,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMax.X = value;
 				else
 				{
-					m_cMin.X = m_cMax.X;
-					m_cMax.X = value;
+					m_cMax.X = m_cMin.X;
+					m_cMin.X = value;
 				}
 			}
 		}
@@ -156,8 +159,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMin.Z = value;
 				else
 				{
-					m_cMax.Z = m_cMin.Z;
-					m_cMin.Z = value;
+					m_cMin.Z = m_cMax.Z;
+					m_cMax.Z = value;
 				}
 			}
 		}
@@ -173,8 +176,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMax.Z = value;
 				else
 				{
-					m_cMin.Z = m_cMax.Z;
-					m_cMax.Z = value;
+					m_cMax.Z = m_cMin.Z;
+					m_cMin.Z = value;
 				}
 			}
 		}
@@ -190,8 +193,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMax.Y = value;
 				else
 				{
-					m_cMin.Y = m_cMax.Y;
-					m_cMax.Y = value;
+					m_cMax.Y = m_cMin.Y;
+					m_cMin.Y = value;
 				}
 			}
 		}
@@ -207,8 +210,8 @@ namespace DaltaVex.TORMERENMath
 					m_cMin.Y = value;
 				else
 				{
-					m_cMax.Y = m_cMin.Y;
-					m_cMin.Y = value;
+					m_cMin.Y = m_cMax.Y;
+					m_cMax.Y = value;
 				}
 			}
 		}

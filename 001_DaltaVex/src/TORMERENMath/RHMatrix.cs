@@ -4,7 +4,8 @@
  * (_30, _31, _32), and ToDXMatrix copies elements straight across to Microsoft.DirectX's Matrix.
  * Instance methods overwrite or change this matrix in place. Each static companion starts from
  * Identity or a zeroed matrix, calls the instance method on that copy and returns it. Multiply,
- * Concatenate and the look-at builder each touch only part of the matrix, as noted at each.
+ * Concatenate and the look-at builder each touch only part of the matrix, as noted at each; the
+ * rest of their result is that of the identity.
  */
 using System;
 using System.Text;
@@ -189,20 +190,19 @@ namespace DaltaVex.TORMERENMath
         #region Multiplication
         /// <summary>
         /// Multiplies the rotation part (3x3) of this matrix by the transform.
-        /// The rest of the matrix is cleared.
+        /// The rest of the matrix is set to that of the identity.
         /// </summary>
         public void Multiply(RHMatrix cTransform)
         {
             // Initialize
-            RHMatrix cResult = new RHMatrix();
+            RHMatrix cResult = Identity;
 
             // Rotation part
             MultiplyRotation(ref cResult, cTransform);
 
-            // cResult began zeroed and MultiplyRotation fills only the 3x3 block, so after this
-            // assignment the translation row, the fourth column and _33 are all 0.
-            // Multiply(Identity) on Translation(1, 2, 3) yields a 3x3 identity with everything
-            // else 0.
+            // cResult began as the identity and MultiplyRotation fills only the 3x3 block, so
+            // after this assignment the translation row and the fourth column are 0 and _33 is 1.
+            // Multiply(Identity) on Translation(1, 2, 3) yields the identity.
             this = cResult;
         }
 
@@ -213,19 +213,19 @@ namespace DaltaVex.TORMERENMath
         public void Concatenate(RHMatrix cTransform)
         {
             // Initialize
-            RHMatrix cResult = new RHMatrix();
+            RHMatrix cResult = Identity;
 
             // Rotation part
             MultiplyRotation(ref cResult, cTransform);
 
             // Translation part
-            cResult._30 = _30 + (cTransform._30 * _00 + cTransform._31 * _10 + cTransform._32 * _20);
-            // The transform's translation row is run through this matrix's 3x3 (row vector times
-            // rotation) and added to this translation. With identity rotation, translation (1, 0,
-            // 0) here and (0, 2, 0) in cTransform give (1, 2, 0). _33 and the fourth column stay
-            // 0, as in Multiply.
-            cResult._31 = _31 + (cTransform._30 * _01 + cTransform._31 * _11 + cTransform._32 * _21);
-            cResult._32 = _32 + (cTransform._30 * _02 + cTransform._31 * _12 + cTransform._32 * _22);
+            cResult._30 = cTransform._30 + (_30 * cTransform._00 + _31 * cTransform._10 + _32 * cTransform._20);
+            // This translation row is run through the transform's 3x3 (row vector times rotation),
+            // in the same order as the rotation product, and the transform's translation is added.
+            // With identity rotation, translation (1, 0, 0) here and (0, 2, 0) in cTransform give
+            // (1, 2, 0). The fourth column stays 0 and _33 1, as in Multiply.
+            cResult._31 = cTransform._31 + (_30 * cTransform._01 + _31 * cTransform._11 + _32 * cTransform._21);
+            cResult._32 = cTransform._32 + (_30 * cTransform._02 + _31 * cTransform._12 + _32 * cTransform._22);
 
             this = cResult;
         }
@@ -473,7 +473,7 @@ namespace DaltaVex.TORMERENMath
             RotateZ(fYaw);
             // RotateZ replaces this matrix with the yaw, then each Multiply folds one more
             // rotation in on the right, giving yaw × pitch × roll in row-vector order. Multiply
-            // clears the fourth row and column, so _33 ends at 0.
+            // keeps the fourth row and column those of the identity, so _33 ends at 1.
             this.Multiply(cPitch);
             this.Multiply(cRoll);
         }
@@ -586,16 +586,18 @@ namespace DaltaVex.TORMERENMath
         /// </summary>
         public static RHMatrix LookAtRH(Vector3 cCameraPosition, Vector3 cCameraTarget, Vector3 cCameraUp)
         {
+            // Build the basis
+            Vector3 cForward = MathUtils.NormalizeVector3(cCameraTarget - cCameraPosition);
+
             // Avoid a degenerate up vector
-            if (IsWithinTolerance(cCameraTarget, cCameraUp, 0.1f))
+            if (IsWithinTolerance(cForward, cCameraUp, 0.1f) || IsWithinTolerance(-cForward, cCameraUp, 0.1f))
             {
-                // If every component of the target lies strictly within 0.1 of the up vector's, up
-                // is swapped for the X axis; target (0, 0, 1) with up (0, 0, 1) takes this branch.
+                // If every component of the view direction, or of its reverse, lies strictly within
+                // 0.1 of the up vector's, up is swapped for the X axis; a camera at (0, 0, 10)
+                // looking at the origin with up (0, 0, 1) takes this branch.
                 cCameraUp = new Vector3(1f, 0f, 0f);
             }
 
-            // Build the basis
-            Vector3 cForward = MathUtils.NormalizeVector3(cCameraTarget - cCameraPosition);
             Vector3 cRight = MathUtils.NormalizeVector3(Vector3.Cross(cForward, cCameraUp));
             Vector3 cUp = MathUtils.NormalizeVector3(Vector3.Cross(cRight, cForward));
             // Forward, right and the recomputed up form the basis. cSecond is up × right, which

@@ -531,10 +531,11 @@ namespace DaltaVex.TORMERENMath
 		{
 			// Assumes a unit quaternion, since W outside [−1, 1] makes Acos return NaN. Example:
 			// (0, 0, 0.7071, 0.7071) gives fAngle = π/2 and cAxis = (0, 0, 0.7071) / sin(π/4) =
-			// (0, 0, 1). For the identity the sine is 0, and the axis components become 0 times
-			// infinity, which is NaN.
+			// (0, 0, 1). For the identity the sine is 0 and any axis will do, so the X axis is
+			// given with the angle 0.
 			fAngle = (float)System.Math.Acos(cQuat.W) * 2;
-			cAxis = (new Vector3(cQuat.X,cQuat.Y,cQuat.Z) * (float)(1.0 / System.Math.Sin(fAngle / 2)) );
+			double dSin = System.Math.Sin(fAngle / 2);
+			cAxis = dSin == 0 ? new Vector3(1f, 0f, 0f) : (new Vector3(cQuat.X,cQuat.Y,cQuat.Z) * (float)(1.0 / dSin) );
 
 		}
 

@@ -293,9 +293,11 @@ namespace DaltaVex.IO.GFF
 			set
 			{
 				// Parses value.Value in the current culture, with group separators allowed, so
-				// "1,000.5" gives 1000.5 under en-US. A null argument throws
-				// NullReferenceException when its Value is read.
-				double.TryParse(value.Value, out _value);
+				// "1,000.5" gives 1000.5 under en-US; text that fails to parse leaves the value
+				// unchanged. A null argument throws NullReferenceException when its Value is read.
+				double dValue;
+				if (double.TryParse(value.Value, out dValue))
+					_value = dValue;
 			}
 		}
 

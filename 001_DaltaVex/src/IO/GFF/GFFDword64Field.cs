@@ -302,9 +302,12 @@ namespace DaltaVex.IO.GFF
 			set
 			{
 				// Parses value.Value as an unsigned integer in the current culture, with
-				// surrounding whitespace allowed, so " 7 " stores 7. A null argument throws
-				// NullReferenceException when its Value is read.
-				ulong.TryParse(value.Value, out _value);
+				// surrounding whitespace allowed, so " 7 " stores 7; text that fails to parse leaves
+				// the value unchanged. A null argument throws NullReferenceException when its Value
+				// is read.
+				ulong ulValue;
+				if (ulong.TryParse(value.Value, out ulValue))
+					_value = ulValue;
 			}
 		}
 

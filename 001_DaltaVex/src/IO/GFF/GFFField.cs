@@ -535,9 +535,11 @@ namespace DaltaVex.IO.GFF
             }
             set
             {
-                // byte.TryParse writes 0 into _Value when parsing fails, so text such as abc or
-                // 256 sets the value to 0; a null argument throws when its Value is read.
-                byte.TryParse( value.Value, out _Value );
+                // Text that fails to parse, such as abc or 256, leaves the value unchanged; a null
+                // argument throws when its Value is read.
+                byte bValue;
+                if ( byte.TryParse( value.Value, out bValue ) )
+                    _Value = bValue;
             }
         }
 
@@ -800,8 +802,10 @@ namespace DaltaVex.IO.GFF
             set
             {
                 // Accepts signed text such as -5; text that fails to parse, such as 200 or abc,
-                // sets the value to 0.
-                sbyte.TryParse( value.Value, out _Value );
+                // leaves the value unchanged.
+                sbyte cValue;
+                if ( sbyte.TryParse( value.Value, out cValue ) )
+                    _Value = cValue;
             }
         }
 
@@ -1055,8 +1059,10 @@ namespace DaltaVex.IO.GFF
             }
             set
             {
-                // Parses unsigned text only; -1 or 65536 fail and leave the value 0.
-                ushort.TryParse( value.Value, out _Value );
+                // Parses unsigned text only; -1 or 65536 fail and leave the value unchanged.
+                ushort usValue;
+                if ( ushort.TryParse( value.Value, out usValue ) )
+                    _Value = usValue;
             }
         }
 
@@ -1310,8 +1316,10 @@ namespace DaltaVex.IO.GFF
             }
             set
             {
-                // Failed parses such as 40000 or abc set the value to 0.
-                short.TryParse( value.Value, out _Value );
+                // Failed parses such as 40000 or abc leave the value unchanged.
+                short sValue;
+                if ( short.TryParse( value.Value, out sValue ) )
+                    _Value = sValue;
             }
         }
 
@@ -1566,8 +1574,10 @@ namespace DaltaVex.IO.GFF
             }
             set
             {
-                // Failed parses such as -1 or abc leave the value 0.
-                uint.TryParse( value.Value, out _Value );
+                // Failed parses such as -1 or abc leave the value unchanged.
+                uint uiValue;
+                if ( uint.TryParse( value.Value, out uiValue ) )
+                    _Value = uiValue;
             }
         }
 

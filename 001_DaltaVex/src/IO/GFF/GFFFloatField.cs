@@ -304,8 +304,11 @@ namespace DaltaVex.IO.GFF
 			{
 				// Parses value.Value in the current culture, with group separators allowed: under
 				// en-US "1,5" parses as 15, while under a culture that uses a comma as decimal
-				// mark it parses as 1.5. A null argument throws NullReferenceException.
-				float.TryParse(value.Value, out _value);
+				// mark it parses as 1.5. Text that fails to parse leaves the value unchanged. A null
+				// argument throws NullReferenceException.
+				float fValue;
+				if (float.TryParse(value.Value, out fValue))
+					_value = fValue;
 			}
 		}
 

@@ -301,9 +301,12 @@ namespace DaltaVex.IO.GFF
 			set
 			{
 				// Parses value.Value in the current culture, accepting a leading sign and
-				// surrounding whitespace, so " -12 " stores -12. A null argument throws
-				// NullReferenceException when its Value is read.
-				long.TryParse(value.Value, out _value);
+				// surrounding whitespace, so " -12 " stores -12; text that fails to parse leaves the
+				// value unchanged. A null argument throws NullReferenceException when its Value is
+				// read.
+				long lValue;
+				if (long.TryParse(value.Value, out lValue))
+					_value = lValue;
 			}
 		}
 

@@ -310,9 +310,12 @@ namespace DaltaVex.IO.GFF
 			set
 			{
 				// Parses value.Value as an integer using the current culture's number format, with
-				// whitespace allowed around the digits, so " 17 " stores 17. A null argument
-				// throws NullReferenceException when its Value is read, before any parsing.
-				int.TryParse(value.Value, out _value);
+				// whitespace allowed around the digits, so " 17 " stores 17; text that fails to
+				// parse leaves the value unchanged. A null argument throws NullReferenceException
+				// when its Value is read, before any parsing.
+				int iValue;
+				if (int.TryParse(value.Value, out iValue))
+					_value = iValue;
 			}
 		}
 

@@ -23,6 +23,9 @@ namespace DaltaVex.IO.GFF
 			{
 				if (m_StructList.Capacity < index)
 					m_StructList.Capacity = index + 1;
+				// Capacity alone adds no elements, so the list is filled up to the index.
+				while (m_StructList.Count <= index)
+					m_StructList.Add(new GFFStruct());
 
 				m_StructList[index] = value;
 			}

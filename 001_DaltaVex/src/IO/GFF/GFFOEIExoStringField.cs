@@ -1,7 +1,7 @@
 /*
  * Holds one TORMERENExoString and lets numeric and reference values be written into it as text.
  * Numeric setters replace the stored string with the number's ToString form in the current
- * culture. The reference setter copies the reference's text, and the localized-string setter
+ * culture, and numeric getters parse that text back. The reference setter copies the reference's text, and the localized-string setter
  * stores that object's ToString output. The object setter accepts a string or an TORMERENExoString
  * and resets the field to an empty string for any other input. Reading as a resource reference
  * wraps the current text in a new reference; localized-string reads return a fresh empty object,
@@ -92,7 +92,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return Convert.ToByte(Value);
+				return Convert.ToByte(_value.Value);
 			}
 			set
 			{
@@ -112,7 +112,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (sbyte)Value;
+				return Convert.ToSByte(_value.Value);
 			}
 			set
 			{
@@ -132,7 +132,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (ushort)Value;
+				return Convert.ToUInt16(_value.Value);
 			}
 			set
 			{
@@ -152,7 +152,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (short)Value;
+				return Convert.ToInt16(_value.Value);
 			}
 			set
 			{
@@ -172,7 +172,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (uint)Value;
+				return Convert.ToUInt32(_value.Value);
 			}
 			set
 			{
@@ -192,7 +192,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (int)Value;
+				return Convert.ToInt32(_value.Value);
 			}
 			set
 			{
@@ -212,7 +212,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (ulong)Value;
+				return Convert.ToUInt64(_value.Value);
 			}
 			set
 			{
@@ -232,7 +232,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (long)Value;
+				return Convert.ToInt64(_value.Value);
 			}
 			set
 			{
@@ -252,7 +252,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (float)Value;
+				return Convert.ToSingle(_value.Value);
 			}
 			set
 			{
@@ -274,7 +274,7 @@ namespace DaltaVex.IO.GFF
 		{
 			get
 			{
-				return (double)Value;
+				return Convert.ToDouble(_value.Value);
 			}
 			set
 			{

@@ -82,6 +82,18 @@ namespace DaltaVex.IO.TalkTable
                 TalkTables[ 1 ].Dispose( );
                 TalkTables[ 1 ] = null;
             }
+
+            if ( TalkTables[ 2 ] != null )
+            {
+                TalkTables[ 2 ].Dispose( );
+                TalkTables[ 2 ] = null;
+            }
+
+            if ( TalkTables[ 3 ] != null )
+            {
+                TalkTables[ 3 ].Dispose( );
+                TalkTables[ 3 ] = null;
+            }
         }
 
         #endregion

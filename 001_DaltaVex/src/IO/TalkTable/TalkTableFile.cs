@@ -76,7 +76,7 @@ namespace DaltaVex.IO.TalkTable
             FileStream cStream = new FileStream(sFilename, FileMode.Open, FileAccess.Read, FileShare.Read);
             // Non-virtualized loading reads every string inside this call, so the stream can be
             // closed afterwards; when virtualized the strings were skipped and the stream is left
-            // open.
+            // open, kept for Close to release.
             Open(cStream, bVirtualized);
             
             //Close the stream if we're not virtualized
@@ -85,6 +85,8 @@ namespace DaltaVex.IO.TalkTable
                 cStream.Close();
                 cStream.Dispose();
             }
+            else
+                mcVirtualizedFile = cStream;
         }
 
         public void Open(Stream cStream, bool bVirtualized)

@@ -140,10 +140,12 @@ namespace DaltaVex.IO.TwoDA
 				for (int i = 0; i < Columns.Count; i++) 
 				{
 					// Token i+1 goes to column i, and extra tokens are ignored. Example: with
-					// titles A B C, the row "0 x y" adds "x" to A and "y" to B, and C gets no
-					// entry for that row.
+					// titles A B C, the row "0 x y" adds "x" to A and "y" to B, and C gets the
+					// empty cell "****" for that row.
 					if (cValues.Count > (i + 1) ) 
 						Columns[i].Add(cValues[i + 1] );
+					else
+						Columns[i].Add("****");
 				}
 			}
 		}
