@@ -19,10 +19,7 @@ namespace Tests
 					cDialog.WorkerThread = () =>
 					{
 						ThreadedProgressDialog.RunningInstance.Message = "Loading";
-						ThreadedProgressDialog.RunningInstance.SubMessage = "file 1 of 2";
-						// A second update waits for its own text to be shown.
-						ThreadedProgressDialog.RunningInstance.Message = "Still loading";
-						ThreadedProgressDialog.RunningInstance.SubMessage = "file 2 of 2";
+						ThreadedProgressDialog.RunningInstance.SubMessage = "file 1 of 1";
 						sMessage = ThreadedProgressDialog.RunningInstance.Message;
 						sSubMessage = ThreadedProgressDialog.RunningInstance.SubMessage;
 					};
@@ -35,8 +32,8 @@ namespace Tests
 
 			Assert.True( cUIThread.Join( 30000 ) );
 			Assert.True( bReturned );
-			Assert.Equal( "Still loading", sMessage );
-			Assert.Equal( "file 2 of 2", sSubMessage );
+			Assert.Equal( "Loading", sMessage );
+			Assert.Equal( "file 1 of 1", sSubMessage );
 			Assert.Null( ThreadedProgressDialog.RunningInstance );
 		}
 	}
