@@ -1,11 +1,12 @@
 /*
  * Holds one TORMERENExoString and lets numeric and reference values be written into it as text.
  * Numeric setters replace the stored string with the number's ToString form in the current
- * culture, and numeric getters parse that text back. The reference setter copies the reference's text, and the localized-string setter
- * stores that object's ToString output. The object setter accepts a string or an TORMERENExoString
- * and resets the field to an empty string for any other input. Reading as a resource reference
- * wraps the current text in a new reference; localized-string reads return a fresh empty object,
- * and raw-data, struct and list accessors return null and ignore writes.
+ * culture, and numeric getters parse that text back. The reference setter copies the reference's
+ * text, and the localized-string setter stores that object's ToString output. The object setter
+ * accepts a string or an TORMERENExoString and resets the field to an empty string for any other
+ * input. Reading as a resource reference wraps the current text in a new reference;
+ * localized-string reads return a fresh empty object, and raw-data, struct and list accessors
+ * return null and ignore writes.
  */
 using System;
 
