@@ -60,17 +60,17 @@ namespace packistani
 
                         case "from":
                             // openfile
-                            DaltaVex.IO.ERF.ERFFile at;
+                            DaltaVex.IO.ERF.ERFFile archive;
 
                             if (File.Exists(args[0]))
                             {
                                 // open for update
-                                at = new DaltaVex.IO.ERF.ERFFile(args[0], true);
+                                archive = new DaltaVex.IO.ERF.ERFFile(args[0], true);
                             }
                             else
                             {
                                 // new file
-                                at = new DaltaVex.IO.ERF.ERFFile();
+                                archive = new DaltaVex.IO.ERF.ERFFile();
 
                                 // A new archive takes its header type from the extension, which is
                                 // matched case-sensitively, so ".HAK" is rejected. A .pwc is
@@ -78,19 +78,19 @@ namespace packistani
                                 // are four characters with a trailing space.
                                 if (args[0].EndsWith(".hak"))
                                 {
-                                    at.FileHeader.FileType = "HAK ";
+                                    archive.FileHeader.FileType = "HAK ";
                                 }
                                 else if (args[0].EndsWith(".erf"))
                                 {
-                                    at.FileHeader.FileType = "ERF ";
+                                    archive.FileHeader.FileType = "ERF ";
                                 }
                                 else if (args[0].EndsWith(".mod"))
                                 {
-                                    at.FileHeader.FileType = "MOD ";
+                                    archive.FileHeader.FileType = "MOD ";
                                 }
                                 else if (args[0].EndsWith(".pwc"))
                                 {
-                                    at.FileHeader.FileType = "ERF ";
+                                    archive.FileHeader.FileType = "ERF ";
                                 }
                                 else
                                 {
@@ -108,14 +108,14 @@ namespace packistani
                                 if (File.Exists(args[i]))
                                 {
                                     // is a file
-                                    DaltaVex.IO.ERF.ERFResource newad = new DaltaVex.IO.ERF.ERFResource();
-                                    newad.DiskFilename = args[i];
+                                    DaltaVex.IO.ERF.ERFResource resource = new DaltaVex.IO.ERF.ERFResource();
+                                    resource.DiskFilename = args[i];
 
                                     // remove old version
-                                    RemoveFromERF(args[i], at);
+                                    RemoveFromERF(args[i], archive);
 
                                     // add new installation
-                                    at.Resources.Add(newad);
+                                    archive.Resources.Add(resource);
 
                                     // i have a file!
                                     somethingChanged = true;
@@ -123,16 +123,16 @@ namespace packistani
                                 else if (Directory.Exists(args[i]))
                                 {
                                     // add the files of the folder
-                                    foreach (string filu in Directory.GetFiles(args[i]))
+                                    foreach (string file in Directory.GetFiles(args[i]))
                                     {
-                                        DaltaVex.IO.ERF.ERFResource newad = new DaltaVex.IO.ERF.ERFResource();
-                                        newad.DiskFilename = filu;
+                                        DaltaVex.IO.ERF.ERFResource resource = new DaltaVex.IO.ERF.ERFResource();
+                                        resource.DiskFilename = file;
 
                                         // remove old version
-                                        RemoveFromERF(filu, at);
+                                        RemoveFromERF(file, archive);
 
                                         // add new installation
-                                        at.Resources.Add(newad);
+                                        archive.Resources.Add(resource);
 
                                         // i have a file!
                                         somethingChanged = true;
@@ -150,13 +150,11 @@ namespace packistani
                             // creates a new one.
                             if (somethingChanged)
                             {
-                                string temppy;
-
                                 // update build year / day
-                                at.FileHeader.BuildDay = (uint)DateTime.Now.DayOfYear;
+                                archive.FileHeader.BuildDay = (uint)DateTime.Now.DayOfYear;
                                 // The header stores the year as an offset from 1900, so 2024 is
                                 // written as 124, together with the day of the year.
-                                at.FileHeader.BuildYear = (uint)(DateTime.Now.Year - 1900);
+                                archive.FileHeader.BuildYear = (uint)(DateTime.Now.Year - 1900);
 
                                 if (File.Exists(args[0]))
                                 {
@@ -164,17 +162,17 @@ namespace packistani
                                     // read while saving, so it is written to a temp file first.
                                     // Only after Save and Dispose does the old file get deleted
                                     // and the temp file moved into its place.
-                                    temppy = Path.GetTempFileName();
+                                    string tempFile = Path.GetTempFileName();
 
-                                    at.Save(temppy);
-                                    at.Dispose();
+                                    archive.Save(tempFile);
+                                    archive.Dispose();
                                     File.Delete(args[0]);
-                                    File.Move(temppy, args[0]);
+                                    File.Move(tempFile, args[0]);
                                 }
                                 else
                                 {
-                                    at.Save(args[0]);
-                                    at.Dispose();
+                                    archive.Save(args[0]);
+                                    archive.Dispose();
                                 }
                             }
                             break;
