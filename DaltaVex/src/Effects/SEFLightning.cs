@@ -9,7 +9,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Runtime.Serialization;
-using System.Threading;
 using System.Xml;
 using Demeanor;
 using ManagedElectron;
@@ -60,44 +59,18 @@ namespace DaltaVex.Effects
 				DefinitionFile.Release();
 			}
 			// Shared collections are changed only while their SyncRoot is held.
-			object objectsLock = cScene.Objects.SyncRoot;
-			Monitor.Enter(objectsLock);
-			try
-			{
+			lock (cScene.Objects.SyncRoot)
 				cScene.Objects.Add(this.m_cLightning);
-			}
-			finally
-			{
-				Monitor.Exit(objectsLock);
-			}
-			object objectsLock2 = NetDisplayManager.Instance.Objects.SyncRoot;
-			Monitor.Enter(objectsLock2);
-			try
-			{
+			lock (NetDisplayManager.Instance.Objects.SyncRoot)
 				NetDisplayManager.Instance.Objects.Add(this.m_cLightning);
-			}
-			finally
-			{
-				Monitor.Exit(objectsLock2);
-			}
 
 			// The event offset is added to the parent position, so offset (0,0,2) with parent
 			// (10,5,0) gives (10,5,2).
 			this.m_cLightning.Position = Position + ParentPosition;
-			NetDisplayManager instance = NetDisplayManager.Instance;
-			object[] items = new object[1] { this.m_cLightning };
-			instance.MoveObjects(new NetDisplayObjectCollection(items), ChangeType.Absolute, false, this.m_cLightning.Position);
+			NetDisplayManager.Instance.MoveObjects(new NetDisplayObjectCollection(this.m_cLightning), ChangeType.Absolute, false, this.m_cLightning.Position);
 			this.m_cLightning.RefreshStateToRenderer();
-			object syncRoot = NetDisplayObjects.SyncRoot;
-			Monitor.Enter(syncRoot);
-			try
-			{
+			lock (NetDisplayObjects.SyncRoot)
 				NetDisplayObjects.Add(this.m_cLightning);
-			}
-			finally
-			{
-				Monitor.Exit(syncRoot);
-			}
 			// A null object or a zero attach point on either side skips stretching, and the
 			// lightning stays at its computed position.
 			if (cFirstObject != null && cSecondObject != null && cFirstAttach != 0 && cSecondAttach != 0)
@@ -113,27 +86,11 @@ namespace DaltaVex.Effects
 				// An object with no scene is still removed from the manager below.
 				if (this.m_cLightning.Scene != null)
 				{
-					object objectsLock = this.m_cLightning.Scene.Objects.SyncRoot;
-					Monitor.Enter(objectsLock);
-					try
-					{
-						this.m_cLightning.Scene.Objects.Remove((NetDisplayObject)this.m_cLightning);
-					}
-					finally
-					{
-						Monitor.Exit(objectsLock);
-					}
+					lock (this.m_cLightning.Scene.Objects.SyncRoot)
+						this.m_cLightning.Scene.Objects.Remove(this.m_cLightning);
 				}
-				object objectsLock2 = NetDisplayManager.Instance.Objects.SyncRoot;
-				Monitor.Enter(objectsLock2);
-				try
-				{
-					NetDisplayManager.Instance.Objects.Remove((NetDisplayObject)this.m_cLightning);
-				}
-				finally
-				{
-					Monitor.Exit(objectsLock2);
-				}
+				lock (NetDisplayManager.Instance.Objects.SyncRoot)
+					NetDisplayManager.Instance.Objects.Remove(this.m_cLightning);
 				// Clearing the field makes a repeated Deactivate skip both removals.
 				this.m_cLightning = null;
 			}

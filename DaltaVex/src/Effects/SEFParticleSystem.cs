@@ -126,8 +126,8 @@ namespace DaltaVex.Effects
         // position handler is unhooked and the reference is still dropped.
         if ( m_cNetDisplayParticleSystem.Scene != null )
         {
-          lock ( m_cNetDisplayParticleSystem.Scene.Objects.SyncRoot ) m_cNetDisplayParticleSystem.Scene.Objects.Remove( (NetDisplayObject)m_cNetDisplayParticleSystem );
-          lock ( NetDisplayManager.Instance.Objects.SyncRoot ) NetDisplayManager.Instance.Objects.Remove( (NetDisplayObject)m_cNetDisplayParticleSystem );
+          lock ( m_cNetDisplayParticleSystem.Scene.Objects.SyncRoot ) m_cNetDisplayParticleSystem.Scene.Objects.Remove( m_cNetDisplayParticleSystem );
+          lock ( NetDisplayManager.Instance.Objects.SyncRoot ) NetDisplayManager.Instance.Objects.Remove( m_cNetDisplayParticleSystem );
         }
 
         if ( Parent != null ) Parent.PositionChanged -= new PositionChangedHandler( cPositionChangedHandler );

@@ -20,7 +20,7 @@ namespace DaltaVex.IO.GFF
 		private	byte[]		m_lTypeChar		= new byte[4];
 		private byte[]		m_lVerChar		= new byte[4];
 		private uint		m_iStructOff;
-		private uint		m_lStasize;
+		private uint		m_lStructCount;
 		private uint		m_lFieldOff;
 		private uint		m_lFieldCount;
 		private uint		m_lLabelOff;
@@ -57,7 +57,7 @@ namespace DaltaVex.IO.GFF
 			m_lTypeChar = cReader.ReadBytes( 4 );
 			m_lVerChar = cReader.ReadBytes( 4 );
 			m_iStructOff = cReader.ReadUInt32();
-			m_lStasize = cReader.ReadUInt32();
+			m_lStructCount = cReader.ReadUInt32();
 			m_lFieldOff = cReader.ReadUInt32();
 			m_lFieldCount = cReader.ReadUInt32();
 			m_lLabelOff = cReader.ReadUInt32();
@@ -85,7 +85,7 @@ namespace DaltaVex.IO.GFF
 			cWriter.Write( m_lTypeChar );
 			cWriter.Write( m_lVerChar );
 			cWriter.Write( m_iStructOff );
-			cWriter.Write( m_lStasize );
+			cWriter.Write( m_lStructCount );
 			cWriter.Write( m_lFieldOff );
 			cWriter.Write( m_lFieldCount );
 			cWriter.Write( m_lLabelOff );
@@ -126,8 +126,8 @@ namespace DaltaVex.IO.GFF
 
 		public uint StructArrayCount
 		{
-			get { return m_lStasize; }
-			set { m_lStasize = value; }
+			get { return m_lStructCount; }
+			set { m_lStructCount = value; }
 		}
 
 		public uint FieldArrayOffset

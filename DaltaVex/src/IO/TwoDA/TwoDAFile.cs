@@ -183,7 +183,7 @@ namespace DaltaVex.IO.TwoDA
 				sw.WriteLine(string.Empty);
 			}
 			
-			int[] iaLenghts = GetWidths();
+			int[] iaLengths = GetWidths();
 			int nRowTitleWidth = RowTitleWidth;
 
 			// The title row starts with a blank gutter one character wider than the row labels.
@@ -193,7 +193,7 @@ namespace DaltaVex.IO.TwoDA
 			{
 				// PadLeft right-aligns to a width that GetWidths always makes larger than both the
 				// title and every cell, so at least one space separates neighbouring columns.
-				sw.Write(Columns[j].Title.PadLeft(iaLenghts[j] ) );
+				sw.Write(Columns[j].Title.PadLeft(iaLengths[j] ) );
 			}
 			sw.Write(sw.NewLine); //Write end of line.
 			
@@ -204,7 +204,7 @@ namespace DaltaVex.IO.TwoDA
 
 				for (int j = 0; j < Columns.Count; j++)
 				{
-					sw.Write(Columns[j].LiteralValue(i).PadLeft(iaLenghts[j], ' ') );
+					sw.Write(Columns[j].LiteralValue(i).PadLeft(iaLengths[j], ' ') );
 				}
 
 				sw.Write(sw.NewLine); //Use local value of line ending.
