@@ -352,10 +352,10 @@ namespace DaltaVex.Downloader
             // The getter builds a fresh array each time, so editing the returned array leaves the
             // internal list unchanged.
             get {
-                string[] arry = new string[this._servers.Count];
-                this._servers.CopyTo( arry );
+                string[] aServers = new string[this._servers.Count];
+                this._servers.CopyTo( aServers );
 
-                return arry;
+                return aServers;
             }
             set {
                 // A null array is ignored and the current servers stay; any other array replaces
@@ -363,10 +363,9 @@ namespace DaltaVex.Downloader
                 // addServerRef.
                 if ( value == null ) return;
 
-                string[] arry = value;
                 this._servers.Clear();
 
-                foreach ( string s in arry ) this._servers.Add( s );
+                foreach ( string s in value ) this._servers.Add( s );
             }
         }
 

@@ -326,7 +326,7 @@ namespace DaltaVex.UI
 			this.Close();
 
 			// The static slot is cleared only if this dialog owns it.
-			if ((object)m_cCreatedDialog == (object)this)
+			if (m_cCreatedDialog == this)
 				m_cCreatedDialog = null;
 
 			// The wait cursor created on first paint is disposed after the form closes.
