@@ -14,7 +14,6 @@ namespace DaltaVex.Utils
         public KeyMap()
         {
             Type cTypeRef = typeof( Keys );
-            System.Reflection.FieldInfo[] cFormFields = cTypeRef.GetFields();
             int[] cVals = ( int[] ) Enum.GetValues( cTypeRef );
             Keys eKey;
 
