@@ -104,7 +104,7 @@ namespace DaltaVex.IO
 		{
 			get
 			{
-				return (ushort)(m_usResourceType);
+				return m_usResourceType;
 			}
 			set
 			{
@@ -129,7 +129,7 @@ namespace DaltaVex.IO
 		{
 			info.AddValue( "m_iRefCount", m_iRefCount );
 			info.AddValue( "m_cResRef", m_cResRef );
-			info.AddValue( "m_usResourceType", (ushort)(m_usResourceType) );
+			info.AddValue( "m_usResourceType", m_usResourceType );
 			// An empty string is written when there is no repository so the key always exists for
 			// the deserializing constructor, which reads it unconditionally.
 			if ( m_cRepository != null )
