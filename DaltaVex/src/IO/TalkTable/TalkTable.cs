@@ -71,28 +71,13 @@ namespace DaltaVex.IO.TalkTable
 
         public void Dispose()
         {
-            if ( TalkTables[ 0 ] != null )
+            for ( int i = 0; i < TalkTables.Length; i++ )
             {
-                TalkTables[ 0 ].Dispose( );
-                TalkTables[ 0 ] = null;
-            }
-
-            if ( TalkTables[ 1 ] != null )
-            {
-                TalkTables[ 1 ].Dispose( );
-                TalkTables[ 1 ] = null;
-            }
-
-            if ( TalkTables[ 2 ] != null )
-            {
-                TalkTables[ 2 ].Dispose( );
-                TalkTables[ 2 ] = null;
-            }
-
-            if ( TalkTables[ 3 ] != null )
-            {
-                TalkTables[ 3 ].Dispose( );
-                TalkTables[ 3 ] = null;
+                if ( TalkTables[ i ] != null )
+                {
+                    TalkTables[ i ].Dispose( );
+                    TalkTables[ i ] = null;
+                }
             }
         }
 
